@@ -84,7 +84,7 @@ public class BadHeadController : EnemyBehaviour
     void OnCollisionEnter2D(Collision2D coll)
     {
         if (coll.gameObject.tag == "Player") {
-            info.onAttack();
+            info.Attack();
         }
     }
 

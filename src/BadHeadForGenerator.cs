@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [RequireComponent(typeof(BadHeadController))]
+[DefaultExecutionOrder(-1)]
 public class BadHeadForGenerator : MonoBehaviour
 {
     public LayerMask groundMask;
@@ -41,7 +42,7 @@ public class BadHeadForGenerator : MonoBehaviour
         flyingDistance = (flyingDistance < minDistance) ? mean : flyingDistance;
         float cur = flyingDistance;
 
-        RaycastHit2D ray = Physics2D.Raycast(transform.position, Vector2.right, cur, mask);
+        RaycastHit2D ray = Physics2D.Raycast(transform.position, dir, cur, mask);
         // Only x is set, so the flight stays horizontal.
         GetComponent<BadHeadController>().point = cur * dir;
 

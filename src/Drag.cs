@@ -22,7 +22,7 @@ public class Drag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPoin
 
     /// <summary>
     /// Each press spawns a copy of the prefab. Release destroys it, unless the pointer left this
-    /// element first.
+    /// element first and is not over a Garbage.
     /// </summary>
     public void OnPointerDown(PointerEventData eventData)
     {
@@ -34,7 +34,7 @@ public class Drag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPoin
     public void OnPointerUp(PointerEventData eventData)
     {
         touch = false;
-        if(destroy) { Destroy(temp); }
+        if(destroy || Garbage.destroy) { Destroy(temp); }
     }
 
     public void OnPointerExit(PointerEventData eventData)
@@ -45,5 +45,7 @@ public class Drag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPoin
 
     public void Move()
     {
+        Vector3 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        temp.transform.position = new Vector3(point.x, point.y, 0f);
     }
 }
