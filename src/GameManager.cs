@@ -1,13 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's data, kept in PlayerPrefs. The coins picked up in this level last only as long as the level.
+/// The player's data, kept in PlayerPrefs, and the coins picked up in this level.
 /// </summary>
 public static class GameManager
 {
-    /// <summary>
-    /// The skins a new player can win from chests.
-    /// </summary>
+    // The skins a new player can win from chests.
     public const int FreeSkinCount = 3;
 
     private static int coinCount;
@@ -48,9 +46,7 @@ public static class GameManager
         PlayerPrefs.SetInt("Chest" + id, 1);
     }
 
-    /// <summary>
-    /// Every change is already in PlayerPrefs, so saving writes them to disk.
-    /// </summary>
+    // Every change is already in PlayerPrefs: this writes them to disk.
     public static void Save()
     {
         PlayerPrefs.Save();

@@ -9,13 +9,11 @@ public static class Messenger
 {
     private static readonly Dictionary<string, List<Action>> handlers = new Dictionary<string, List<Action>>();
 
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Method)]
     public class Handler : Attribute
     {
         public readonly string message;
-        /// <summary>
-        /// Kept as given. Nothing reads it yet.
-        /// </summary>
+        // Kept as given; nothing reads it yet.
         public readonly bool flag;
 
         public Handler(string message, bool flag)

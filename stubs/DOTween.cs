@@ -15,7 +15,7 @@ namespace DG.Tweening
 	public abstract class Tween
 	{
 		public float timeScale = 1;
-		internal readonly TweenOptions options = new TweenOptions();
+		internal readonly TweenOptions options = new();
 		internal readonly int frame = Time.frameCount;
 		internal bool killed;
 		internal int done;
@@ -49,36 +49,20 @@ namespace DG.Tweening
 		}
 	}
 
-	public class Tweener : Tween
+	public class Tweener(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration) : Tween
 	{
-		readonly Func<Vector3> getter;
-		readonly Action<Vector3> setter;
-		readonly Vector3 endValue;
-		readonly float duration;
-		Vector3 startValue;
-		bool started;
+		Vector3? startValue;
 		float elapsed;
-
-		internal Tweener(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
-		{
-			this.getter = getter;
-			this.setter = setter;
-			this.endValue = endValue;
-			this.duration = duration;
-		}
 
 		internal override float Step(float dt)
 		{
-			if (!started) {
-				startValue = getter();
-				started = true;
-			}
+			Vector3 start = startValue ??= getter();
 			elapsed += dt;
 			float t = elapsed >= duration ? 1 : elapsed / duration;
 			if (options.ease == Ease.InOutSine) {
 				t = (1 - MathF.Cos(MathF.PI * t)) / 2;
 			}
-			setter(startValue + (endValue - startValue) * t);
+			setter(start + (endValue - start) * t);
 			return elapsed >= duration ? elapsed - duration : -1;
 		}
 
@@ -87,7 +71,7 @@ namespace DG.Tweening
 
 	public class Sequence : Tween
 	{
-		readonly List<Tween> tweens = new List<Tween>();
+		readonly List<Tween> tweens = new();
 		int index;
 
 		public Sequence Append(Tween tween)
@@ -162,7 +146,7 @@ namespace DG.Tweening.Core
 	public class DOTweenComponent : MonoBehaviour
 	{
 		static DOTweenComponent current;
-		readonly List<Tween> tweens = new List<Tween>();
+		readonly List<Tween> tweens = new();
 
 		internal static T Add<T>(T tween) where T : Tween
 		{

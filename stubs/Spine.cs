@@ -9,42 +9,33 @@ namespace Spine
 	{
 		public string Name;
 		public bool Loop;
-		internal int track;
 		internal float delay, time;
 	}
 
 	public class AnimationState
 	{
-		readonly Dictionary<int, TrackEntry> current = new Dictionary<int, TrackEntry>();
-		readonly List<TrackEntry> queue = new List<TrackEntry>();
+		readonly Dictionary<int, TrackEntry> current = new(), next = new();
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			queue.RemoveAll(e => e.track == trackIndex);
-			return current[trackIndex] = new TrackEntry { Name = animationName, Loop = loop, track = trackIndex };
+			next.Remove(trackIndex);
+			return current[trackIndex] = new TrackEntry { Name = animationName, Loop = loop };
 		}
 
 		// Starts delay seconds after the track's current animation started.
-		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-		{
-			var entry = new TrackEntry { Name = animationName, Loop = loop, track = trackIndex, delay = delay };
-			queue.Add(entry);
-			return entry;
-		}
+		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay) =>
+			next[trackIndex] = new TrackEntry { Name = animationName, Loop = loop, delay = delay };
 
 		public TrackEntry GetCurrent(int trackIndex) => current.GetValueOrDefault(trackIndex);
 
 		public void Update(float delta)
 		{
-			foreach (var entry in current.Values) {
+			foreach (var (track, entry) in current) {
 				entry.time += delta;
-			}
-			foreach (var next in queue.ToArray()) {
-				TrackEntry playing = GetCurrent(next.track);
-				if (playing == null || playing.time >= next.delay) {
-					queue.Remove(next);
-					next.time = playing == null ? 0 : playing.time - next.delay;
-					current[next.track] = next;
+				if (next.TryGetValue(track, out var queued) && entry.time >= queued.delay) {
+					queued.time = entry.time - queued.delay;
+					current[track] = queued;
+					next.Remove(track);
 				}
 			}
 		}

@@ -23,7 +23,7 @@ namespace CreativeSpore.SuperTilemapEditor
 
 	public class Tilemap : MonoBehaviour
 	{
-		readonly Dictionary<(int, int), uint> tiles = new Dictionary<(int, int), uint>();
+		readonly Dictionary<(int, int), uint> tiles = new();
 		int minX, minY, maxX = -1, maxY = -1;
 		public int meshUpdates;
 
