@@ -30,11 +30,11 @@ public class BadHeadController : EnemyBehaviour
         StartCoroutine(UpdateMovement());
     }
 
-    private System.Collections.IEnumerator UpdateMovement() {
+    private IEnumerator UpdateMovement() {
         // The path is built after the first frame ends, from the position and point at that time.
         yield return new WaitForEndOfFrame();
         // This equals the length of point, so (6, 0) gives 6. It is also the ray range in Update.
-        detectionDistance = Vector2.Distance(transform.position, (Vector2)point + (Vector2)transform.position);
+        detectionDistance = Vector2.Distance(transform.position, point + transform.position);
 
         // Speed 2 and distance 6 give a 3 s leg.
         float time = detectionDistance / speed;
