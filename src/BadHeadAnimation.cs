@@ -13,7 +13,7 @@ public class BadHeadAnimation : MonoBehaviour
     {
         controller.info.onDirectionChanged += OnDirectionChanged;
         controller.info.onDetect += OnPlayerDetected;
-        controller.info.onMiss += OnPlayerFailure;
+        controller.info.onMiss += OnPlayerMissed;
         controller.info.onAttack += OnAttack;
     }
 
@@ -23,7 +23,7 @@ public class BadHeadAnimation : MonoBehaviour
         transform.DOScale(new Vector3(1.1f, 0.9f, 1f), 0.25f);
     }
 
-    void OnPlayerFailure()
+    void OnPlayerMissed()
     {
         transform.DOScale(new Vector3(1, 1, 1), 0.25f);
     }

@@ -10,7 +10,7 @@ public class BadSliderAnimation : MonoBehaviour
     void Start()
     {
         controller.info.onDetect += OnPlayerDetected;
-        controller.info.onMiss += OnPlayerFailure;
+        controller.info.onMiss += OnPlayerMissed;
     }
 
     void OnPlayerDetected()
@@ -20,7 +20,7 @@ public class BadSliderAnimation : MonoBehaviour
         movePaticle.Play();
     }
 
-    void OnPlayerFailure()
+    void OnPlayerMissed()
     {
         transform.DOScale(new Vector3(1, 1, 1), 0.25f);
         movePaticle.Stop();
