@@ -25,7 +25,7 @@ public class BadHeadAnimation : MonoBehaviour
 
     void OnPlayerMissed()
     {
-        transform.DOScale(new Vector3(1, 1, 1), 0.25f);
+        transform.DOScale(Vector3.one, 0.25f);
     }
 
     void OnAttack()

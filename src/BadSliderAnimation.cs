@@ -22,7 +22,7 @@ public class BadSliderAnimation : MonoBehaviour
 
     void OnPlayerMissed()
     {
-        transform.DOScale(new Vector3(1, 1, 1), 0.25f);
+        transform.DOScale(Vector3.one, 0.25f);
         movePaticle.Stop();
     }
 }
