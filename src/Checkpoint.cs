@@ -22,7 +22,7 @@ public class Checkpoint : MonoBehaviour
         // use the checkpoint
         GetComponent<SpriteRenderer>().sprite = usedSprite;
         // set the respawn to this position
-        respawn.transform.position = transform.position;
+        respawn.position = transform.position;
         used = true;
     }
 }
