@@ -13,7 +13,7 @@ public static class Messenger
     public class Handler : Attribute
     {
         public readonly string message;
-        // Kept as given; nothing reads it yet.
+        // Nothing reads it yet.
         public readonly bool flag;
 
         public Handler(string message, bool flag)
